@@ -24,7 +24,7 @@ namespace ZENVORIX
 		private CoObroTiaX2 api;
 		private int cookie;
 		private IConnectionPoint icp;
-		private SwishImpl_1 swish;
+		private SwishImpl swish;
 		private StatusValues currentStatus;
 		private PCXStatuses currentSwishStatus;
 		private bool terminateCalled;
@@ -93,7 +93,7 @@ namespace ZENVORIX
 			}
 
 			currentSwishStatus = PCXStatuses.SwishNotAvailable;
-			obrotiaKey = Registry.CurrentUser.OpenSubKey("Software\\Babs Paylink\\BrileRix", false);
+			obrotiaKey = Registry.CurrentUser.OpenSubKey("Software\\Nortalor Pelleto\\BrileRix", false);
 			if (obrotiaKey != null)
 			{
 				object OrgNrObj = obrotiaKey.GetValue("OrgNr");
@@ -274,10 +274,10 @@ namespace ZENVORIX
 			api?.logMessage("InitSwish()");
 			if (currentSwishStatus != PCXStatuses.SwishNotAvailable)
 			{
-				swish = new SwishImpl_1();
-				swish.OnReceiptItemEvent += new SwishImpl_1.ReceiptItem(Swish_OnReceiptItemEvent);
-				swish.OnResultEvent += new SwishImpl_1.SwishResult(Swish_OnResultEvent);
-				swish.OnSwishNrEvent += new SwishImpl_1.SwishNrUpdate(Swish_OnSwishNrEvent);
+				swish = new SwishImpl();
+				swish.OnReceiptItemEvent += new SwishImpl.ReceiptItem(Swish_OnReceiptItemEvent);
+				swish.OnResultEvent += new SwishImpl.SwishResult(Swish_OnResultEvent);
+				swish.OnSwishNrEvent += new SwishImpl.SwishNrUpdate(Swish_OnSwishNrEvent);
 				swish.StatusEvent += new EventHandler<StatusArgs>(Swish_StatusEvent);
 				swish.TraceEvent += new EventHandler<TraceEventArgs>(Swish_TraceEvent);
 				swish.CommandFailedEvent += new EventHandler<CommandFailedArgs>(Swish_CommandFailedEvent);

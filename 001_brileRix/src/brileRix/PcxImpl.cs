@@ -88,7 +88,7 @@ namespace brileRix
 		}
 	}
 
-	public class PcxImpl_1 
+	public partial class PcxImpl
 	{
 		protected String OrgNr { get; set; }
 		protected string regId;
@@ -111,7 +111,7 @@ namespace brileRix
 		/// worker thread is posted through it. If the object is built on a thread with no context,
 		/// _synchContext is null and MakeRequest throws on its first line.
 		/// </summary>
-		public PcxImpl_1()
+		public PcxImpl()
 		{
 			_synchContext = SynchronizationContext.Current;
 			// Each registry value is applied only when present. A missing key or value leaves

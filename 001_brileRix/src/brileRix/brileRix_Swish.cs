@@ -5,16 +5,6 @@ namespace brileRix
 {
     #region Event Log
 
-    public class TraceEventArgs : EventArgs
-    {
-        public TraceEventArgs(string msg)
-        {
-            TraceMsg = msg;
-        }
-
-        public string TraceMsg { get; }
-    }
-
     public enum TraceTypes
     {
         Text = 0,
@@ -22,40 +12,6 @@ namespace brileRix
         XMLIn
     }
 
-    #endregion
-
-    #region Error Events
-    /// <summary>
-    /// errCode is derived from the message text's hash masked to 30 bits, so it is never negative;
-    /// it is not stable between runtimes, because string hashes may differ.
-    /// </summary>
-    public class CommandFailedArgs : EventArgs
-    {
-        public CommandFailedArgs(Swish.SwishErrCodes code, string message)
-        {
-            command = (int) code;
-            errCode = message.GetHashCode();
-            errCode = 0x3fffffff & errCode;
-            this.message = message;
-        }
-
-        /// <summary>
-        /// Any exception is reported as ServiceUnavailable.
-        /// </summary>
-        public CommandFailedArgs(Exception ex)
-        {
-            command = (int) Swish.SwishErrCodes.ServiceUnavailable;
-
-            message = ex.Message;
-            errCode = message.GetHashCode();
-            errCode = 0x3fffffff & errCode;
-            this.message = message;
-        }
-
-        public int command { get; }
-        public int errCode { get; }
-        public string message { get; }
-    }
     #endregion
 
     #region Status Arguments
@@ -87,17 +43,6 @@ namespace brileRix
         SwishRefund
     }
 
-    public class StatusArgs : EventArgs
-    {
-        public StatusArgs(PCXStatuses status, string text)
-        {
-            Status = status;
-            Text = text;
-        }
-
-        public PCXStatuses Status { get; }
-        public string Text { get; }
-    }
     #endregion
 
     #region Swish

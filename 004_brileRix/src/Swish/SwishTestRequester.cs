@@ -25,7 +25,7 @@ namespace Swish
         }
 
     }
-    public class SwishTestRequester : brileRix.Swish.SwishImpl_1
+    public class SwishTestRequester : brileRix.Swish.SwishImpl
     {
         string cname, cnbr;
         InitiatePaymentData reqData;

@@ -10,7 +10,7 @@ namespace brileRix.Swish
     /// through MakeRequest. Replies arrive in the Swish*Response callbacks, which report back
     /// through OnResultEvent, OnStatusEvent, OnCommandFailedEvent and the receipt events.
     /// </summary>
-    public class SwishImpl : PcxImpl
+    public partial class SwishImpl : PcxImpl
     {
         /// <summary>
         /// OrgNr and RegisterId are read from the current user's registry. A missing key or value

@@ -4,19 +4,6 @@ using System.Threading;
 
 namespace brileRix.Swish
 {
-	public class TxnData
-	{
-		public TxnData(SwishTxnTypes txnt)
-		{
-			txnType = txnt;
-			this.txnId = "";
-		}
-		public SwishTxnTypes txnType { get; }
-		public String amount { get; set; }
-		public String message { get; set; }
-		public String txnId { get; set; }
-	}
-
 	public class TxnResult
 	{
 

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds the suite, runs every test under Mono (in Xvfb, for the forms) and ends with "N passed, N failed".
+set -eu
+cd "$(dirname "$0")/.."
+dotnet build Suite.slnx -nologo -clp:ErrorsOnly
+export MONO_IOMAP=all
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
+rm -f tests/results.xml
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml tests/results.xml || true
+python3 - <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse("tests/results.xml").getroot().find("assembly")
+passed, failed = int(a.get("passed")), int(a.get("failed")) + int(a.get("errors", "0"))
+print(f"{passed} passed, {failed} failed")
+sys.exit(1 if failed or not passed else 0)
+PY
