@@ -63,7 +63,21 @@ namespace DorriRo {
 
     enum ProgressType {
         ProgressText,
-        UpdateConfigStatus
+        UpdateConfigStatus,
+        NoChange,
+        NotStarted,
+        InProgress,
+        SuccessfullyPerformed,
+        Failed
+    }
+
+    // The steps of a diagnose or maintenance run
+    enum Action {
+        ConnectToSaci,
+        ConnectToTerminal,
+        InstallSslCert,
+        LoadParameters,
+        HostLogon
     }
 
     // For dispatcher

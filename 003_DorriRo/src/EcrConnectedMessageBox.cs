@@ -4,6 +4,13 @@ using System.Windows.Forms;
 
 namespace DorriRo
 {
+  public enum OptionWhenEcrConnected
+  {
+    RETRY,
+    FORCE,
+    CANCEL
+  }
+
   /// <summary>
   /// Modal choice of retry, force update or cancel, returned by ShowEcrConnectedDialog.
   /// </summary>

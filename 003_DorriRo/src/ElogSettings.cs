@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using DorriRo.Source.Client.Common;
 
 namespace DorriRo
 {

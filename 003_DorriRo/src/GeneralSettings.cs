@@ -3,6 +3,7 @@ using System;
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Linq;
+using DorriRo.Source.Client.Common;
 
 namespace DorriRo
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
+using DorriRo.Source.Client.Common;
 
 namespace DorriRo
 {

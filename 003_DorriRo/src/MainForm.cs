@@ -10,14 +10,6 @@ using System.Threading;
 namespace DorriRo
 {
     /// <summary>
-    /// Carries the TspId used to open the log transfer dialog.
-    /// </summary>
-    public class MyElogEventArgs : EventArgs
-    {
-        public string TspId { get; set; }
-    }
-
-    /// <summary>
     /// One entry per File element of a TransferLogsToServer response, holding its text values as
     /// received.
     /// </summary>

@@ -2,6 +2,14 @@ using System.Xml.Linq;
 
 namespace DorriRo
 {
+    public enum MaintenanceType
+    {
+        HostLogon,
+        GetTransactionLog,
+        GetAndEmptySF,
+        SendSF
+    }
+
     /// <summary>
     /// Extension methods mapping each maintenance type to a user-facing description and to the XML
     /// command sent to the instance.

@@ -12,6 +12,8 @@ using System.Xml.Linq;
 using System.IO;
 using System.Security;
 using System.Security.Authentication;
+using DorriRo.Source.Client.Common;
+using DorriRo.Source.Client.OpMenu;
 
 namespace DorriRo
 {
@@ -664,13 +666,13 @@ namespace DorriRo
 
             XElement completedResponse = null;
 
-            // Any result other than Ok keeps the log and records SF nibble 5 (0x50000).
+            // Any result other than PasswordEntered keeps the log and records SF nibble 5 (0x50000).
             if (result == DailyPasswordResult.EntryAborted)
             {
                 worker.ReportProgress(1, new UpdateStatusInformation(327680));
                 completedResponse = AnswerNo();
             }
-            else if (result == DailyPasswordResult.Ok)
+            else if (result == DailyPasswordResult.PasswordEntered)
             {
                 // 0x30000 marks SF done, and EB lets the terminal remove its log.
                 worker.ReportProgress(1, new UpdateStatusInformation(196608));

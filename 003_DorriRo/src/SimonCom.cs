@@ -296,4 +296,11 @@ namespace DorriRo {
         string m_TotalMessage;
         IDataReceiver m_DataReceiver;
     }
+
+    // State of one connection's asynchronous calls; a newer Connect or a Disconnect clears
+    // m_IsValid so that late callbacks of the old connection are dropped.
+    class AsyncWrapper {
+        public SimonCom m_SimonCom;
+        public volatile bool m_IsValid = true;
+    }
 }
