@@ -200,7 +200,7 @@ namespace OBROTIA
 
         public void logMessage(string message)
         {
-            File.AppendAllText(LogFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + message + Environment.NewLine);
+            lock (sinks) { File.AppendAllText(LogFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + message + Environment.NewLine); }
         }
 
         // One connection point, for ICoObroTiaX2Events.

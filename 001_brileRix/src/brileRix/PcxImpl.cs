@@ -317,7 +317,8 @@ namespace brileRix
 				// A reply with an HTTP error status still returns its body here. Only failures
 				// with no response reach the WebException handler.
 				httpWebRsp = GetHttpWebResponse(httpWebReq);
-				retMessage = (new System.IO.StreamReader(httpWebRsp.GetResponseStream(), Encoding.UTF8)).ReadToEnd();
+				// Closing the body frees the connection for the next request.
+				using (StreamReader reader = new StreamReader(httpWebRsp.GetResponseStream(), Encoding.UTF8)) { retMessage = reader.ReadToEnd(); }
 
                 // An empty body skips parsing, so the callback receives xmlRsp as null and
                 // requestInProgress stays true.
