@@ -94,6 +94,7 @@ public class SwishTests
     [Fact]
     public void RefundWithAWrongSecurityCodeFailsWithItsCode()
     {
+        var host = SwishFixture.Host;
         var results = new List<string>();
         SwishImpl swish = Ui.Run(() => new SwishImpl());
         swish.OnResultEvent += (type, code, text) => results.Add(type + " " + code);

@@ -70,6 +70,21 @@ static class Ui
         return found;
     }
 
+    /// <summary>Waits for a message box, answers it with its first button (OK) and returns its text.</summary>
+    public static string AnswerMessageBox()
+    {
+        Form box = null;
+        WaitFor(() =>
+        {
+            foreach (Form f in Application.OpenForms) if (f.GetType().Name == "MessageBoxForm" && f.Visible) box = f;
+            return box != null;
+        });
+        Xunit.Assert.True(box != null, "no message box");
+        string text = Run(() => Field<string>(box, "msgbox_text"));
+        Run(() => Field<Button[]>(box, "buttons")[0].PerformClick());
+        return text;
+    }
+
     public static T Find<T>(Control parent, string name) where T : Control
     {
         return (T)parent.Controls.Find(name, true)[0];

@@ -8,7 +8,10 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.cons
 rm -f tests/results.xml
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml tests/results.xml || true
 python3 - <<'PY'
-import sys, xml.etree.ElementTree as ET
+import os, sys, xml.etree.ElementTree as ET
+if not os.path.exists("tests/results.xml"):
+    print("0 passed, 1 failed")
+    sys.exit(1)
 a = ET.parse("tests/results.xml").getroot().find("assembly")
 passed, failed = int(a.get("passed")), int(a.get("failed")) + int(a.get("errors", "0"))
 print(f"{passed} passed, {failed} failed")

@@ -34,6 +34,7 @@ namespace DorriRo
             this.toolStripMenuItem_Add = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripMenuItem_Maintenance = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItem_Diagnose = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem_Remove = new System.Windows.Forms.ToolStripMenuItem();
             this.m_SettingArea = new System.Windows.Forms.Panel();
             this.labelSelectInstance = new System.Windows.Forms.Label();
@@ -75,6 +76,7 @@ namespace DorriRo
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItem_Maintenance,
+            this.toolStripMenuItem_Diagnose,
             this.toolStripMenuItem_Remove,
             this.toolStripSeparator1,
             this.toolStripMenuItem_Add});
@@ -101,6 +103,13 @@ namespace DorriRo
             this.toolStripMenuItem_Maintenance.Size = new System.Drawing.Size(143, 22);
             this.toolStripMenuItem_Maintenance.Text = "Maintenance";
             this.toolStripMenuItem_Maintenance.Click += new System.EventHandler(this.toolStripMenuItem_Maintenance_Click);
+            // 
+            // toolStripMenuItem_Diagnose
+            // 
+            this.toolStripMenuItem_Diagnose.Name = "toolStripMenuItem_Diagnose";
+            this.toolStripMenuItem_Diagnose.Size = new System.Drawing.Size(143, 22);
+            this.toolStripMenuItem_Diagnose.Text = "Diagnose";
+            this.toolStripMenuItem_Diagnose.Click += new System.EventHandler(this.toolStripMenuItem_Diagnose_Click);
             // 
             // toolStripMenuItem_Remove
             // 
@@ -296,6 +305,7 @@ namespace DorriRo
         private System.Windows.Forms.ToolStripMenuItem quitToolStripMenuItem;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem_Maintenance;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem_Diagnose;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem_Remove;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem_Add;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;

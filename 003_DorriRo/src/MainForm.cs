@@ -999,6 +999,7 @@ namespace DorriRo
             // The same menu items are reused for every opening, so visibility is reset first.
             // Otherwise an earlier opening's hidden state would carry over.
             toolStripMenuItem_Maintenance.Visible = true;
+            toolStripMenuItem_Diagnose.Visible = true;
             toolStripMenuItem_Remove.Visible = true;
             toolStripSeparator1.Visible = true;
 
@@ -1006,6 +1007,7 @@ namespace DorriRo
             if (m_InstanceSelector.SelectedNode == null)
             {
                 toolStripMenuItem_Maintenance.Visible = false;
+                toolStripMenuItem_Diagnose.Visible = false;
                 toolStripMenuItem_Remove.Visible = false;
                 toolStripSeparator1.Visible = false;
                 return;
@@ -1015,6 +1017,7 @@ namespace DorriRo
             if (m_InstanceSelector.SelectedNode.Text == "General")            
             {
                 toolStripMenuItem_Maintenance.Visible = false;
+                toolStripMenuItem_Diagnose.Visible = false;
                 toolStripMenuItem_Remove.Visible = false;
                 toolStripSeparator1.Visible = false;
                 return;
@@ -1024,6 +1027,7 @@ namespace DorriRo
             if (m_InstanceSelector.SelectedNode.Text == "Terminal instances")
             {
                 toolStripMenuItem_Maintenance.Visible = false;
+                toolStripMenuItem_Diagnose.Visible = false;
                 toolStripMenuItem_Remove.Visible = false;
                 toolStripSeparator1.Visible = false;
             }
@@ -1039,6 +1043,14 @@ namespace DorriRo
             PerformMaintenanceRequested(sender, mr);
         }
         
+        //Event handler for when user select diagnose menu on context menu
+        private void toolStripMenuItem_Diagnose_Click(object sender, EventArgs e)
+        {
+            DiagnoseRequest dr = new DiagnoseRequest();
+            dr.UidList.Add(m_InstanceSelector.SelectedNode.Name);
+            DiagnoseInstancesRequested(sender, dr);
+        }
+
         //Event handler for when user click remove on context menu
         private void toolStripMenuItem_Remove_Click(object sender, EventArgs e)
         {

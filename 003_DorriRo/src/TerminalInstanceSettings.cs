@@ -63,14 +63,14 @@ namespace DorriRo
                 TextBox box = port;
                 box.TextChanged += (s, e) => UpdateColors(new Regex("^[0-9]{1,5}$"), box);
             }
-            Size = new System.Drawing.Size(350, y + 10);
+            Size = new System.Drawing.Size(350, y + 30);
             LoadFromObject();
             m_Initialized = true;
         }
 
         TextBox AddRow(string text, ref int y)
         {
-            y += 25;
+            y += 24;
             Controls.Add(new Label() { Text = text, Location = new System.Drawing.Point(3, y + 3), AutoSize = true });
             TextBox box = new TextBox() { Name = "m_" + text.Replace(" ", "").Replace("/", ""), Location = new System.Drawing.Point(135, y), Size = new System.Drawing.Size(150, 20) };
             Controls.Add(box);
