@@ -22,6 +22,8 @@ namespace PkiStub
     {
         public const string Version = "3.2.1";
         const int LinesPerChunk = 200;
+        // How long the terminal takes to log on to its host.
+        const int HostLogonTime = 1500;
 
         readonly TcpListener configListener;
         readonly Dictionary<int, TcpListener> saciListeners = new Dictionary<int, TcpListener>();
@@ -323,7 +325,9 @@ namespace PkiStub
                             Write(writer, Info(243, "Loading parameters", "Parameter download"), SendInfo("Parameter"), Reply("NewParameters", "OK"));
                             break;
                         case "HostLogon":
-                            Write(writer, Info(2, "Host logon", "Logged on to host " + Get(instance, "Terminal", "Tsp", "Ip", "Host")), SendInfo("Financial"), Reply("HostLogon", "OK"));
+                            Write(writer, Info(2, "Host logon", "Connecting to host " + Get(instance, "Terminal", "Tsp", "Ip", "Host")));
+                            Thread.Sleep(HostLogonTime);
+                            Write(writer, SendInfo("Financial"), Reply("HostLogon", "OK"));
                             break;
                         case "LogOff":
                             Write(writer, Reply("LogOff", "OK"));
