@@ -14,7 +14,14 @@ public class ObrotiaX2Tests
         int resultCode = -1;
         till.OnStatusChange += (s, v) => statuses.Add(v);
         till.OnTxnResult += (s, type, code, text, clearing) => { resultType = type; resultCode = code; };
-        till.OnResultData += (s, type, item, d, v) => { Assert.Equal(ResultDataTypes.rdCUSTOMERRECEIPT, type); receipt[(ReceiptItems)item] = v; };
+        var reports = new List<string>();
+        var infos = new List<string>();
+        till.OnInfo += (s, text) => infos.Add(text);
+        till.OnResultData += (s, type, item, d, v) =>
+        {
+            if (type == ResultDataTypes.rdCUSTOMERRECEIPT) receipt[(ReceiptItems)item] = v;
+            else if (item != (int)ReceiptItems.riEnd) reports.Add(type + " " + d + v);
+        };
 
         till.InitLan("127.0.0.1", 2000);
         till.Open();
@@ -23,6 +30,9 @@ public class ObrotiaX2Tests
         till.SendCardData("4571999988887777", "2812", "123");
         till.CustomerReceipt();
         till.End();
+        till.SetCashier("Anna");
+        till.BatchReport();
+        till.CurrentBatch();
         till.Close();
         till.Disconnect();
         till.Terminate();
@@ -31,6 +41,8 @@ public class ObrotiaX2Tests
         Assert.Equal(0, resultCode);
         Assert.Equal("125,00", receipt[ReceiptItems.riAmount]);
         Assert.True(receipt.ContainsKey(ReceiptItems.riEnd));
+        Assert.Contains("Cashier set to Anna", infos);
+        Assert.Equal(new[] { "rdCLOSEBATCH 1 txn, SEK:125,00", "rdCURRENTBATCH 0 txn, SEK:0,00" }, reports);
         Assert.Equal("svReady svOpened svTransactionStarted svReadyForNext svOpened svClosed svDisconnected svCommThreadTerminated", string.Join(" ", statuses));
     }
 }
