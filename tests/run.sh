@@ -6,7 +6,7 @@ dotnet build Suite.slnx -nologo -clp:ErrorsOnly
 export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 rm -f tests/results.xml
-timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml tests/results.xml "$@" || true
+timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono --debug "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml tests/results.xml "$@" || true
 python3 - <<'PY'
 import os, sys, xml.etree.ElementTree as ET
 if not os.path.exists("tests/results.xml"):
