@@ -76,8 +76,7 @@ public class DorriRoJobTests
         using (var session = new DorriRoSession())
         {
             session.Select("Terminal instances");
-            Ui.Run(() => session.Form.GetType().GetMethod("contextMenuStrip1_Opening", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(session.Form, new object[] { null, new System.ComponentModel.CancelEventArgs() }));
+            session.OpenMenu();
             Assert.False(Ui.Run(() => session.Field<ToolStripMenuItem>("toolStripMenuItem_Diagnose").Available));
 
             session.Select("12345678");

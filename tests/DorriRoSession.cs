@@ -65,11 +65,17 @@ class DorriRoSession : IDisposable
         return Ui.Run(() => { Field<TreeView>("m_InstanceSelector").SelectedNode = node; return Field<Panel>("m_SettingArea").Controls[0]; });
     }
 
-    /// <summary>Opens the tree's context menu on the selected node and clicks one of its items.</summary>
-    public void Menu(string item)
+    /// <summary>Prepares the tree's context menu for the selected node, as opening it does.</summary>
+    public void OpenMenu()
     {
         Ui.Run(() => Form.GetType().GetMethod("contextMenuStrip1_Opening", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             .Invoke(Form, new object[] { null, new System.ComponentModel.CancelEventArgs() }));
+    }
+
+    /// <summary>Opens the tree's context menu on the selected node and clicks one of its items.</summary>
+    public void Menu(string item)
+    {
+        OpenMenu();
         Assert.True(Ui.Run(() => Field<ToolStripMenuItem>(item).Available), item + " is hidden");
         Ui.Post(() => Field<ToolStripMenuItem>(item).PerformClick());
     }
