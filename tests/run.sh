@@ -4,7 +4,7 @@ set -eu
 cd "$(dirname "$0")/.."
 dotnet build Suite.slnx -nologo -clp:ErrorsOnly
 export MONO_IOMAP=all
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
+runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 rm -f tests/results.xml
 timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono --debug "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml tests/results.xml "$@" || true
 python3 - <<'PY'

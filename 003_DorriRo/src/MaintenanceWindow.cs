@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using System.IO;
 using System.Security;
 using System.Security.Authentication;
-using DorriRo.Source.Client.Common;
 using DorriRo.Source.Client.OpMenu;
 
 namespace DorriRo
