@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 
 /// <summary>
 /// Points brileRix at a Swish host stand-in on this machine: the registry values it reads and a
@@ -19,11 +17,7 @@ static class SwishFixture
         Directory.CreateDirectory(certs);
         Run("req -x509 -newkey rsa:2048 -nodes -keyout till.key -out till.pem -subj /CN=till -days 30", certs);
         Run("pkcs12 -export -in till.pem -inkey till.key -out till.p12 -passout pass:" + OrgNr + RegId + " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", certs);
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        Host = new SwishHostStub.SwishHost(port);
+        Host = new SwishHostStub.SwishHost(DorriRoSession.FreePort());
         Host.Start();
         Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Nortalor Pelleto\\BrileRix");
         key.SetValue("Url", Host.Url + "request");

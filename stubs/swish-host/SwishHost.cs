@@ -139,7 +139,8 @@ namespace SwishHostStub
         {
             if (!merchants.ContainsKey(orgNr))
             {
-                merchants[orgNr] = new[] { "123" + orgNr.PadLeft(7, '0').Substring(orgNr.PadLeft(7, '0').Length - 7), random.Next(100000, 1000000).ToString() };
+                string digits = orgNr.PadLeft(7, '0');
+                merchants[orgNr] = new[] { "123" + digits.Substring(digits.Length - 7), random.Next(100000, 1000000).ToString() };
             }
             return merchants[orgNr];
         }
