@@ -52,6 +52,9 @@ public class DorriRoJobTests
             Ui.Run(() => Ui.Find<Button>(general, "m_UpdateGeneralSettings").PerformClick());
             session.WaitStatus("Point P-KI sucessfully updated");
             Assert.NotNull(session.Node("general"));
+            session.OpenMenu();
+            foreach (string item in new[] { "toolStripMenuItem_Maintenance", "toolStripMenuItem_Diagnose", "toolStripMenuItem_Remove" })
+                Assert.False(Ui.Run(() => session.Field<ToolStripMenuItem>(item).Available), item);
             Assert.Equal("127.0.0.2", (string)session.Config.Element("GeneralSettings").Element("Elog").Element("Ip").Element("Host"));
         }
     }
@@ -113,14 +116,13 @@ public class DorriRoJobTests
             using (var ecr = new TcpClient("127.0.0.1", 5503))
             {
                 Assert.True(Ui.WaitFor(() => Ui.Field<System.Collections.IDictionary>(session.Pki, "ecrs").Contains(5503)));
-                Ui.Run(() =>
-                {
-                    Ui.Find<TextBox>(settings, "m_Displayrows").Text = "2";
-                    Ui.Find<Button>(settings, "m_UpdateNorbeNex").PerformClick();
-                });
+                Ui.Run(() => Ui.Find<TextBox>(settings, "m_Displayrows").Text = "2");
+                Assert.NotNull(session.Node("11112222 *"));
+                Ui.Run(() => Ui.Find<Button>(settings, "m_UpdateNorbeNex").PerformClick());
                 Form dialog = Ui.Form("ECR connected");
                 Ui.Run(() => Ui.Find<Button>(dialog, "m_ForceUpdateButton").PerformClick());
                 session.WaitStatus("Point P-KI sucessfully updated");
+                Assert.NotNull(session.Node("11112222"));
                 ecr.ReceiveTimeout = 5000;
                 Assert.Equal(0, ecr.GetStream().Read(new byte[10], 0, 10));
             }

@@ -1014,7 +1014,7 @@ namespace DorriRo
             }
 
             //On the toppmost general settings node we want to display no popup text
-            if (m_InstanceSelector.SelectedNode.Text == "General")            
+            if (m_InstanceSelector.SelectedNode.Name == "general")
             {
                 toolStripMenuItem_Maintenance.Visible = false;
                 toolStripMenuItem_Diagnose.Visible = false;

@@ -123,6 +123,7 @@ namespace DorriRo
             m_Instance.NbrRow = m_NbrRow.Text;
             m_Instance.DspTimer = m_DspTimer.Text;
             m_Instance.DataProtectionLevel = m_DataProtectionLevel.Text;
+            m_Instance.IsOutOfSyncWithSimon = true;
         }
     }
 }
