@@ -19,13 +19,7 @@ static class SwishFixture
         Run("pkcs12 -export -in till.pem -inkey till.key -out till.p12 -passout pass:" + OrgNr + RegId + " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", certs);
         Host = new SwishHostStub.SwishHost(DorriRoSession.FreePort());
         Host.Start();
-        Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Nortalor Pelleto\\BrileRix");
-        key.SetValue("Url", Host.Url + "request");
-        key.SetValue("OrgNr", OrgNr);
-        key.SetValue("RegId", RegId);
-        key.SetValue("Certificates", certs);
-        key.SetValue("CertName", "till.p12");
-        key.Close();
+        Host.PointClientHere(OrgNr, RegId, certs, "till.p12");
     }
 
     static void Run(string arguments, string folder)

@@ -43,19 +43,26 @@ namespace SwishHostStub
         {
             var host = new SwishHost(int.Parse(args[0]));
             if (args.Length >= 5)
-            {
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Nortalor Pelleto\\BrileRix");
-                key.SetValue("Url", host.Url + "request");
-                key.SetValue("OrgNr", args[1]);
-                key.SetValue("RegId", args[2]);
-                key.SetValue("Certificates", args[3]);
-                key.SetValue("CertName", args[4]);
-                key.Close();
-            }
+                host.PointClientHere(args[1], args[2], args[3], args[4]);
             host.Start();
             Console.WriteLine("Swish host listening on " + host.Url);
             Thread.Sleep(Timeout.Infinite);
             return 0;
+        }
+
+        /// <summary>
+        /// Points this user's brileRix client (its registry key) at this host and at the client
+        /// certificate certDir/certName.
+        /// </summary>
+        public void PointClientHere(string orgNr, string regId, string certDir, string certName)
+        {
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Nortalor Pelleto\\BrileRix");
+            key.SetValue("Url", Url + "request");
+            key.SetValue("OrgNr", orgNr);
+            key.SetValue("RegId", regId);
+            key.SetValue("Certificates", certDir);
+            key.SetValue("CertName", certName);
+            key.Close();
         }
 
         public void Start()
