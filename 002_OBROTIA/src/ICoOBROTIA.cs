@@ -823,6 +823,27 @@ namespace OBROTIA
         }
         
         /// <summary>
+        /// Unadvises every sink still advised and releases the connection point. Dispose runs it
+        /// through reflection, since C# cannot call Finalize directly.
+        /// </summary>
+        ~ICoObroTiaEvents_EventProvider()
+        {
+            lock (this)
+            {
+                if ((this.m_ConnectionPoint != null))
+                {
+                    foreach (ICoObroTiaEvents_SinkHelper SinkHelper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(SinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+        }
+        
+        /// <summary>
         /// SuppressFinalize keeps the runtime from running the finalizer a second time after this
         /// explicit call.
         /// </summary>

@@ -726,6 +726,31 @@ namespace OBROTIA
 		}
 
 		#region IDisposable
+		/// <summary>
+		/// Unadvises every sink still advised and releases the connection point.
+		/// </summary>
+		~ICoObroTiaX2Events_EventProvider()
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint != null)
+				{
+					foreach (ICoObroTiaX2Events_SinkHelper sinkHelper in m_aEventSinkHelpers)
+					{
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+					m_ConnectionPoint = null;
+					m_aEventSinkHelpers = null;
+				}
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
 		public void Dispose()
 		{
 			// C# cannot call Finalize directly, so it is invoked through reflection. Invoke
