@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
@@ -82,12 +83,25 @@ public class DorriRoJobTests
             session.OpenMenu();
             Assert.False(Ui.Run(() => session.Field<ToolStripMenuItem>("toolStripMenuItem_Diagnose").Available));
 
-            session.Select("12345678");
+            Control settings = session.Select("12345678");
             session.Menu("toolStripMenuItem_Diagnose");
             Form diagnose = Ui.Form("Diagnose of 12345678");
-            Ui.Run(() => Ui.Find<Button>(diagnose, "m_StartTest").PerformClick());
+            Button start = Ui.Find<Button>(diagnose, "m_StartTest");
+            Ui.Run(() => start.PerformClick());
             TextBox messages = Ui.Find<TextBox>(diagnose, "m_SystemMessages");
             Assert.True(Ui.WaitFor(() => messages.Text.Contains("All tests successfully performed. Terminal ready for transactions!")), Ui.Run(() => messages.Text));
+
+            // A port outside the range, and a P-KI that closes the link, end the test with the reason.
+            TextBox port = Ui.Find<TextBox>(settings, "m_ListenPort");
+            Ui.Run(() => { port.Text = "70000"; start.PerformClick(); });
+            Assert.True(Ui.WaitFor(() => messages.Text.Contains("Test failed with: \"Cannot connect to P-KI. Invalid port specified\"") && start.Enabled), Ui.Run(() => messages.Text));
+            var closer = new TcpListener(IPAddress.Loopback, 0);
+            closer.Start();
+            Ui.Run(() => { port.Text = ((IPEndPoint)closer.LocalEndpoint).Port.ToString(); start.PerformClick(); });
+            using (TcpClient peer = closer.AcceptTcpClient())
+                peer.GetStream().Read(new byte[4096], 0, 4096);
+            closer.Stop();
+            Assert.True(Ui.WaitFor(() => messages.Text.Contains("Test failed with: \"No more replies from P-KI\"") && start.Enabled), Ui.Run(() => messages.Text));
             Ui.Run(() => diagnose.Close());
         }
     }
@@ -135,6 +149,9 @@ public class DorriRoJobTests
     {
         using (var session = new DorriRoSession())
         {
+            // The stored trace level is shown as it is, whatever the logging.
+            Control other = session.Select("87654321");
+            Assert.Equal("M", Ui.Run(() => Ui.Find<ComboBox>(other, "m_TraceLevel").Text));
             Control settings = session.Select("12345678");
             Ui.Run(() => Ui.Find<TabControl>(settings, "m_Tabs").SelectedIndex = 2);
             Ui.Post(() => Ui.Find<Button>(settings, "m_TransferElogs").PerformClick());
@@ -189,6 +206,17 @@ public class DorriRoJobTests
             Assert.True(Ui.WaitFor(() => messages.Text.Contains("Action successfully completed.")), Ui.Run(() => messages.Text));
             Assert.Equal(new object[] { "OK", "OK", "OK", "OK" }, Ui.Run(() => new[] { "pictureBox_SimonStatus", "pictureBox_terminalConnection", "pictureBox_paramStatus", "pictureBox_LogonStatus" }
                 .Select(name => Ui.Field<PictureBox>(window, name).Tag).ToArray()));
+
+            // A P-KI that closes the link ends the action as failed.
+            TextBox port = Ui.Find<TextBox>(session.Select("12345678"), "m_ListenPort");
+            var closer = new TcpListener(IPAddress.Loopback, 0);
+            closer.Start();
+            Ui.Run(() => { port.Text = ((IPEndPoint)closer.LocalEndpoint).Port.ToString(); Ui.Find<Button>(window, "m_HostLogon").PerformClick(); });
+            using (TcpClient peer = closer.AcceptTcpClient())
+                peer.GetStream().Read(new byte[4096], 0, 4096);
+            closer.Stop();
+            Assert.True(Ui.WaitFor(() => messages.Text.Contains("Action failed\n") && Ui.Find<Button>(window, "m_HostLogon").Enabled), Ui.Run(() => messages.Text));
+            Ui.Run(() => port.Text = "5501");
 
             using (var ecr = new TcpClient("127.0.0.1", 5501))
             {

@@ -39,29 +39,42 @@ public class DorriRoRulesTests : IDataReceiver
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         var com = new SimonCom(this);
-        int id;
-        com.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-        using (TcpClient server = listener.AcceptTcpClient())
+        int id = 0;
+        NetworkStream stream = null;
+        Action<string> send = text => { byte[] b = Encoding.ASCII.GetBytes(text); stream.Write(b, 0, b.Length); stream.Flush(); System.Threading.Thread.Sleep(100); };
+        // Connects, sends GetConfig and reads its message id.
+        Func<TcpClient> link = () =>
         {
-            Assert.True(Received(1));
+            com.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            TcpClient server = listener.AcceptTcpClient();
+            Assert.True(Received(received.Count + 1));
             Assert.True(com.SendGetConfigCommand());
-            NetworkStream stream = server.GetStream();
+            stream = server.GetStream();
             var reader = new StreamReader(stream, Encoding.ASCII);
             char[] header = new char[5];
             reader.ReadBlock(header, 0, 5);
             char[] body = new char[int.Parse(new string(header))];
             reader.ReadBlock(body, 0, body.Length);
             id = int.Parse(XElement.Parse(new string(body)).Element("EchoData").Element("MessageId").Value);
-
-            Action<string> send = text => { byte[] b = Encoding.ASCII.GetBytes(text); stream.Write(b, 0, b.Length); stream.Flush(); System.Threading.Thread.Sleep(100); };
+            return server;
+        };
+        using (TcpClient server = link())
+        {
             string current = Frame("GetConfig", id);
             send(current.Substring(0, 3));
             send(current.Substring(3, 40));
             send(current.Substring(43) + Frame("UpdateConfig", id - 1));
-            send("00009<a><b></a>");
+            send("00010<a><b></a>");
+            // A frame cut off by the close must not prefix the next link's frames.
+            send("00200<ClientRequestResponse>");
         }
         Assert.True(Received(5));
         Assert.Equal(new[] { "new Connect ", "new GetConfig " + id, "late UpdateConfig " + (id - 1), "error Invalid", "closed" }, received);
+
+        using (TcpClient server = link())
+            send(Frame("GetConfig", id));
+        Assert.True(Received(8));
+        Assert.Equal(new[] { "new Connect ", "new GetConfig " + id, "closed" }, received.Skip(5));
     }
 
     static object Internal(string type, params object[] args)

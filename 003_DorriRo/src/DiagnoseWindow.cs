@@ -72,9 +72,9 @@ namespace DorriRo
             WorkerProgress progress = new WorkerProgress() { ConnectionStep = Action.ConnectToSaci, ProgressType = ProgressType.InProgress, Message = "Initiating connection to P-KI" };
             worker.ReportProgress(1, progress);
 
-            // A port that does not parse ends the test before any socket is opened. The error goes
-            // back in e.Result.
-            if (!Int32.TryParse(instance.Saci.ListeningPort, out i))
+            // A port that does not parse, or lies outside the port range, ends the test before any
+            // socket is opened. The error goes back in e.Result.
+            if (!Int32.TryParse(instance.Saci.ListeningPort, out i) || i < System.Net.IPEndPoint.MinPort || i > System.Net.IPEndPoint.MaxPort)
             {
                 result.Error = "Cannot connect to P-KI. Invalid port specified";
                 e.Result = result;
@@ -121,18 +121,25 @@ namespace DorriRo
             {
                 reader = XmlReader.Create(stream, settings);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                e.Result = new WorkerResult() { Error = exc.Message };
+                tcpClient.Close();
+                return;
             }
 
             XElement messageToP_KI;
             while (true)
             {
                 // A read is attempted when data is waiting or the reader is not yet at end of
-                // input.
+                // input. At end of input, or after a malformed message, no reply can come any
+                // more, and the test fails.
                 if (!stream.DataAvailable)
-                    if (reader.EOF)
-                        continue;
+                    if (reader.EOF || reader.ReadState == ReadState.Error)
+                    {
+                        e.Result = new WorkerResult() { Error = "No more replies from P-KI" };
+                        break;
+                    }
 
                 // Null means there is nothing to send back. This covers info messages, unhandled
                 // replies and messages that failed to parse.
@@ -151,11 +158,13 @@ namespace DorriRo
                     {
                         try
                         {
-                            // A failed write is ignored and the loop keeps reading.
+                            // A failed write ends the test, since no reply can follow.
                             writer.Write(messageToP_KI.ToString());
                         }
-                        catch (Exception)
+                        catch (Exception exc)
                         {
+                            e.Result = new WorkerResult() { Error = exc.Message };
+                            break;
                         }
                     }
                 }

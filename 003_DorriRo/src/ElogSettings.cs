@@ -110,17 +110,19 @@ namespace DorriRo
 
     void LoggingRadio_CheckedChanged(object sender, EventArgs e)
     {
-      // This also runs when LoadFromObject checks a radio. In that case the trace level loaded
-      // just before is replaced by "H" or "O".
+      // This also runs when LoadFromObject checks a radio. The trace level loaded just before
+      // then stays; only a radio the user checks sets the level to "H" or "O".
       if(m_SaciPlusTraceLoggingRadio.Checked)
       {
-        m_TraceLevel.SelectedItem = "H";
+        if(m_Initialized)
+          m_TraceLevel.SelectedItem = "H";
         m_TraceLevel.Enabled = true;
         m_TraceMask.Enabled = true;
       }
       else
       {
-        m_TraceLevel.SelectedItem = "O";
+        if(m_Initialized)
+          m_TraceLevel.SelectedItem = "O";
         m_TraceLevel.Enabled = false;
         m_TraceMask.Enabled = false;
       }

@@ -75,7 +75,7 @@ namespace DorriRo
       /// </summary>
       public DailyPasswordResult ShowYesNoWithPasswordDialog(IWin32Window owner, string password, string NumberOfTransactions, string TotalAmount)
       {
-         if (TotalAmount.Length >= 4)
+         if (TotalAmount.Length >= 3)
          {
             TotalAmount = TotalAmount.Substring(0, TotalAmount.Length-2) + "." + 
                                             TotalAmount.Substring(TotalAmount.Length - 2, 2);

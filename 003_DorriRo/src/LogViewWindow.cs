@@ -143,15 +143,15 @@ namespace DorriRo
          }
          string saveToFile = saveFileDialog1.FileName;
 
-         StreamWriter sw = new StreamWriter(saveToFile, false, Encoding.ASCII);
-
-         foreach (LogItem item in m_Items)
+         using (StreamWriter sw = new StreamWriter(saveToFile, false, Encoding.ASCII))
          {
-            sw.WriteLine(item.GetStringForFile());
-         }
+            foreach (LogItem item in m_Items)
+            {
+               sw.WriteLine(item.GetStringForFile());
+            }
 
-         sw.Flush();
-         sw.Close();
+            sw.Flush();
+         }
       }
 
 

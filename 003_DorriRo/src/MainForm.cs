@@ -510,6 +510,9 @@ namespace DorriRo
         //Remove all information from view
         private void AfterDisconnect()
         {
+            // No answer can come for a request still pending.
+            m_Timer.Stop();
+            m_RequestHandler.ClearRequest();
             m_ConnectButton.Text = "Connect";
             m_ConnectionInfo.Text = "Disconnected";
 
@@ -575,6 +578,7 @@ namespace DorriRo
         //Executed on the GUI tread
         private void ProcessErrorMessage(string errorMessage)
         {
+            m_ConnectionInfo.Text = errorMessage;
         }
 
         //Called by simoncom when new a response is received from Point P-KI

@@ -119,10 +119,10 @@ namespace DorriRo
             m_Worker.ReportProgress(1, new UpdateStatusInformation(8192));
             var systemMessage = new SystemMessage { Message = "Initiating connection to P-KI" };
             worker.ReportProgress(1, systemMessage);
-            // ListeningPort is text. A non-number ends the run before any socket is opened and
-            // reports no failure status, unlike the refused connection below, which reports 16384
-            // (P-KI nibble 4).
-            if (!int.TryParse(instance.Saci.ListeningPort, out port))
+            // ListeningPort is text. A non-number, or a number outside the port range, ends the run
+            // before any socket is opened and reports no failure status, unlike the refused
+            // connection below, which reports 16384 (P-KI nibble 4).
+            if (!int.TryParse(instance.Saci.ListeningPort, out port) || port < System.Net.IPEndPoint.MinPort || port > System.Net.IPEndPoint.MaxPort)
             {
                 result.Error = "Cannot connect to P-KI. Invalid port specified";
                 e.Result = result;
@@ -193,13 +193,13 @@ namespace DorriRo
                             break;
                         }
 
-                        // With no data waiting and the reader at EOF, the loop restarts at once,
-                        // skipping ReadMessage and the pause, until cancellation.
+                        // With no data waiting and the reader at EOF, or stopped by a malformed
+                        // message, no reply can come any more, so the loop ends.
                         if (!stream.DataAvailable)
                         {
-                            if (xmlReader.EOF)
+                            if (xmlReader.EOF || xmlReader.ReadState == ReadState.Error)
                             {
-                                continue;
+                                break;
                             }
                         }
 
@@ -240,10 +240,11 @@ namespace DorriRo
                     }
                 } catch (Exception) {}  // as long as we do not receive reply we will not know if this is important
 
-                if (xmlReader != null)
-                {
-                    xmlReader.Close();
-                }
+                // Read once, since Abort_Click may close the reader and clear the field meanwhile.
+                xmlReader?.Close();
+                // A log whose last block never came is closed as it stands.
+                argument.SfWriter?.Close();
+                argument.SfWriter = null;
                 if (stream != null)
                 {
                     stream.Close();

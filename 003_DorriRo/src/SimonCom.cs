@@ -32,6 +32,8 @@ namespace DorriRo {
                 tempClient.Close();
             }
 
+            // A partial frame of an earlier connection must not prefix the new one's frames.
+            m_TotalMessage = "";
             m_Client = new TcpClient();
             AsyncWrapper asyncWrapper = new AsyncWrapper();
             asyncWrapper.m_SimonCom = this;
