@@ -48,6 +48,17 @@ public class BrileRixTests
         Assert.Null(probe.Check(Xml("<brileRixResponse/>")));
         Assert.Equal(new[] { 1007, 1003, 1000 }, failures.ConvertAll(f => f.errCode));
         Assert.Equal(new[] { "service down", "bad request", "" }, failures.ConvertAll(f => f.message));
+
+        // The host's error reply to a request it cannot read has no ServiceData; its code still
+        // reaches the caller.
+        var host = SwishFixture.Host;
+        probe = Ui.Run(() => new Probe());
+        probe.CommandFailedEvent += (s, e) => failures.Add(e);
+        ResponseCallBack reply = null;
+        Ui.Run(() => probe.MakeRequest(Xml("<brileRixRequest/>"), r => reply = (ResponseCallBack)r));
+        Assert.True(Ui.WaitFor(() => reply != null));
+        Assert.Null(probe.Check(reply.xmlRsp));
+        Assert.Equal(1001, failures[3].errCode);
     }
 
     [Fact]

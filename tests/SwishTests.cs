@@ -54,6 +54,11 @@ public class SwishTests
     [Fact]
     public void SwishPurchaseIsPaidByTheCustomerAndRefunded()
     {
+        // A till that follows only the info texts still hears that Swish is ready.
+        var infos = new List<string>();
+        Ui.Run(() => { var bare = new ObrotiaX2(); bare.OnInfo += (s, t) => infos.Add(t); bare.InitSwish(); });
+        Assert.True(Ui.WaitFor(() => infos.Contains("Swish payment possible")));
+
         var till = new Till();
         till.Sell(TransactionTypes.ttPURCHASE, 12500, "Order 17");
         Assert.True(Ui.WaitFor(() => till.Statuses.Contains(StatusValues.svSwishWaiting)));
@@ -84,6 +89,8 @@ public class SwishTests
         System.Func<int> waits = () => Regex.Matches(File.ReadAllText(OBROTIA.CoObroTiaX2Class.LogFile), "<SwishAction>WAITPAYMENT").Count;
         // No payment comes: the host answers 23 after SwishDelta and the wait is posted again.
         Assert.True(Ui.WaitFor(() => waits() >= 2, 30000));
+        // The repost carries the date of the first wait, which identifies the payment to the host.
+        Assert.Matches("<SwishDate>[0-9]{8} [0-9:]{8}</SwishDate>", File.ReadAllText(OBROTIA.CoObroTiaX2Class.LogFile));
 
         Ui.Run(() => till.X2.SendCardData("4571999988887777", "2812", "123"));
         Assert.Equal("ttPURCHASE 0 CARD", till.Result(1));
@@ -92,7 +99,7 @@ public class SwishTests
     }
 
     [Fact]
-    public void RefundWithAWrongSecurityCodeFailsWithItsCode()
+    public void RefusedRefundAndWaitReportTheirCodes()
     {
         var host = SwishFixture.Host;
         var results = new List<string>();
@@ -102,6 +109,11 @@ public class SwishTests
         Ui.Run(() => { swish.SetSwishNr(SwishFixture.SwishNr); swish.RefundPayment("10.00", "0000000001"); });
         Assert.True(Ui.WaitFor(() => results.Count == 1));
         Assert.Equal("Refund 31", results[0]);
+
+        // A wait on a Swish number that is not the merchant's is refused at once.
+        Ui.Run(() => { swish.SetSwishNr("1239999999"); swish.WaitForPayment("10.00", "Order 19"); });
+        Assert.True(Ui.WaitFor(() => results.Count == 2));
+        Assert.Equal("Purchase 30", results[1]);
     }
 
     [Fact]
@@ -114,10 +126,12 @@ public class SwishTests
         {
             Ui.Field<TextBox>(form, "m_SwishNumber").Text = "1239999999";
             Ui.Field<TextBox>(form, "m_Amount").Text = "80.00";
-            Ui.Field<TextBox>(form, "m_Message").Text = "Kiosk";
+            Ui.Field<TextBox>(form, "m_Message").Text = "";
             Ui.Field<Button>(form, "m_Purchase").PerformClick();
         });
         Assert.True(Ui.WaitFor(() => trace.Text.Contains("<SwishAction>PURCHASE</SwishAction>")));
+        // A purchase without a message is still a purchase, made by the customer.
+        Assert.Contains("<SwishCustomerMobile>0701234567</SwishCustomerMobile>", Ui.Run(() => trace.Text));
         string txnId = Regex.Match(Ui.Run(() => trace.Text), "<SwishTransactionId>([0-9]+)</SwishTransactionId>").Groups[1].Value;
 
         Ui.Run(() =>

@@ -115,7 +115,7 @@ namespace SwishHostStub
                 {
                     case "STATUS": Status(orgNr, response); break;
                     case "INITIATEPAYMENT": Initiate(swish, response); break;
-                    case "WAITPAYMENT": Wait(swish, response); break;
+                    case "WAITPAYMENT": Wait(orgNr, swish, response); break;
                     case "CONFIRMPAYMENT": Confirm(swish, response); break;
                     case "REFUNDPAYMENT": Refund(orgNr, swish, response); break;
                     default: Code(response, 10, "Unknown SwishAction"); break;
@@ -205,10 +205,12 @@ namespace SwishHostStub
         }
 
         // Waits up to SwishDelta seconds for an unclaimed payment to that Swish number (of that
-        // amount, where the request names one); none answers 23 and the till asks again.
-        void Wait(XElement swish, XElement response)
+        // amount, where the request names one); none answers 23 and the till asks again. A Swish
+        // number that is not the merchant's is refused.
+        void Wait(string orgNr, XElement swish, XElement response)
         {
             string swishNr = (string)swish.Element("SwishNumber");
+            if (swishNr != Merchant(orgNr)[0]) { Code(response, 30, "Unknown Swish number"); return; }
             decimal? amount = swish.Element("SwishAmount") == null ? (decimal?)null : Amount(swish, "SwishAmount");
             DateTime until = DateTime.Now.AddSeconds(int.Parse((string)swish.Element("SwishDelta") ?? "15"));
             while (true)

@@ -106,6 +106,7 @@ namespace ZENVORIX
 						string RegId = (string)RegIdObj;
 					}
 				}
+				obrotiaKey.Close();
 			}
 
 			ReceiptItemsMap = new Dictionary<brileRix.Swish.ReceiptItems, ReceiptItems>();
@@ -301,27 +302,23 @@ namespace ZENVORIX
 			api?.logMessage(e.TraceMsg);
 		}
 
-		/// <summary>
-		/// OnStatusChange is invoked without a null check here, so a handler must be attached
-		/// before Swish status events arrive.
-		/// </summary>
 		private void Swish_StatusEvent(object sender, StatusArgs e)
 		{
 			api?.logMessage("Swish_StatusEvent(x , e= " + e.Status.ToString());
 			switch (e.Status)
 			{
 				case PCXStatuses.SwishAvailable:
-					OnStatusChange.Invoke(this, StatusValues.svSwishReady);
+					OnStatusChange?.Invoke(this, StatusValues.svSwishReady);
 					break;
 				case PCXStatuses.SwishWaiting:
-					OnStatusChange.Invoke(this, StatusValues.svSwishWaiting);
+					OnStatusChange?.Invoke(this, StatusValues.svSwishWaiting);
 					break;
 				// Ready-for-next is suppressed while a terminal transaction is in progress, so the
 				// end of a Swish wait does not override the terminal's state.
 				case PCXStatuses.SwishNotExpectingResult:
 					if (currentStatus != StatusValues.svTransactionStarted)
 					{
-						OnStatusChange.Invoke(this, StatusValues.svReadyForNext);
+						OnStatusChange?.Invoke(this, StatusValues.svReadyForNext);
 					}
 					break;
 				case PCXStatuses.SwishNotWaiting:
@@ -552,11 +549,11 @@ namespace ZENVORIX
 					api?.logMessage("Don't use terminal for refund");
 			}
 
-			// The amount is in hundredths, so 12500 becomes "125.00". Values under 100 have fewer
-			// than three digits and make Insert throw.
+			// The amount is in hundredths, so 12500 becomes "125.00". It is padded to three digits,
+			// so 5 becomes "0.05".
 			if (swish != null && currentSwishStatus == PCXStatuses.SwishAvailable && swishMessage.Length > 0)
 			{
-				string sAmount = amount.ToString();
+				string sAmount = amount.ToString().PadLeft(3, '0');
 				int len = sAmount.Length;
 				sAmount = sAmount.Insert(len - 2, ".");
 

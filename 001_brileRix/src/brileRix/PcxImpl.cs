@@ -328,24 +328,29 @@ namespace brileRix
                     xmlRsp.LoadXml(retMessage);
 
                     XmlNode parentNode = xmlRsp.SelectSingleNode("brileRixResponse/brileRixServiceList/brileRixService");
-                    XmlNode dataNode = parentNode.SelectSingleNode("ServiceData");
-                    // The reply's ServiceData is base64 of UTF-8 XML. It is decoded and put back
-                    // as real child elements, so later XPath such as CheckBrileRixRspCode can
-                    // reach the …Rsp node.
-                    byte[] rspArray = Convert.FromBase64String( dataNode.InnerText );
-                    string rspServiceData = Encoding.UTF8.GetString(rspArray);
-
-                    // Drops everything up to and including the first "?>", because an XML
-                    // declaration is not allowed inside InnerXml.
-                    if (rspServiceData.Contains("?>"))
+                    // An error reply may lack the service or its ServiceData. It is then passed on
+                    // as it is, so CheckBrileRixRspCode finds its ResponseCode.
+                    XmlNode dataNode = parentNode?.SelectSingleNode("ServiceData");
+                    if (dataNode != null)
                     {
-                        Int32 pos = rspServiceData.IndexOf("?>");
-                        rspServiceData = rspServiceData.Substring(pos + 2);
-                    }
+                        // The reply's ServiceData is base64 of UTF-8 XML. It is decoded and put back
+                        // as real child elements, so later XPath such as CheckBrileRixRspCode can
+                        // reach the …Rsp node.
+                        byte[] rspArray = Convert.FromBase64String( dataNode.InnerText );
+                        string rspServiceData = Encoding.UTF8.GetString(rspArray);
 
-                    XmlNode newNode = xmlRsp.CreateElement("ServiceData");
-                    newNode.InnerXml = rspServiceData;
-                    parentNode.ReplaceChild(newNode, dataNode);
+                        // Drops everything up to and including the first "?>", because an XML
+                        // declaration is not allowed inside InnerXml.
+                        if (rspServiceData.Contains("?>"))
+                        {
+                            Int32 pos = rspServiceData.IndexOf("?>");
+                            rspServiceData = rspServiceData.Substring(pos + 2);
+                        }
+
+                        XmlNode newNode = xmlRsp.CreateElement("ServiceData");
+                        newNode.InnerXml = rspServiceData;
+                        parentNode.ReplaceChild(newNode, dataNode);
+                    }
                     requestInProgress = false;
                 }
 
@@ -385,9 +390,9 @@ namespace brileRix
 		}
 
 		/// <summary>
-		/// Accepts a server certificate with no policy errors. For chain or name-mismatch errors
-		/// only, it rebuilds the chain against the local CA file and accepts only if the root of
-		/// that chain is that same certificate. Any other combination, such as a missing
+		/// Accepts a server certificate with no policy errors. For a chain error only, it rebuilds
+		/// the chain against the local CA file and accepts only if the root of that chain is that
+		/// same certificate. Any other combination, such as a name mismatch or a missing
 		/// certificate, is rejected.
 		/// </summary>
 		private bool CertificateValidator(Object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors)
@@ -395,9 +400,8 @@ namespace brileRix
             _synchContext.Post(SynchedTraceData, new TraceEventArgs(TraceTypes.Text, "::CertificateValidator()"));
 			if (SslPolicyErrors.None == sslPolicyErrors) { return true; }
 			
-			if (SslPolicyErrors.RemoteCertificateChainErrors == sslPolicyErrors ||
-				SslPolicyErrors.RemoteCertificateNameMismatch == sslPolicyErrors || 
-				(SslPolicyErrors.RemoteCertificateNameMismatch | SslPolicyErrors.RemoteCertificateChainErrors) == sslPolicyErrors) // <-- Exact match...
+			// A name mismatch is refused: only a chain error is checked against the local CA.
+			if (SslPolicyErrors.RemoteCertificateChainErrors == sslPolicyErrors)
 				{
 					X509Chain newChain = new X509Chain();
 					X509Certificate2 caCert = new X509Certificate2(CertStore + @"\CA_certificates\CaCCU.cer");

@@ -16,7 +16,8 @@ namespace Swish
             Message = message;
             Amount = amnt;
             TxnId = txnId;
-            if (message=="")
+            // Only a refund names the transaction it pays back; a purchase may have no message.
+            if (txnId!="")
             {
                 isPayment= false;
                 return;

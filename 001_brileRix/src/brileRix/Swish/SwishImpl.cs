@@ -198,7 +198,7 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRepostWaitPayment, 12, "Swish request in progress, wait."));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, 12, "Swish request in progress, wait."));
             }
         }
 
@@ -226,7 +226,7 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRepostWaitPayment, 12, "Swish request in progress, wait."));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRefund, 12, "Swish request in progress, wait."));
             }
         }
 
@@ -355,6 +355,13 @@ namespace brileRix.Swish
                     {
                         RepostWaitPaymentData();
                     }
+                    else
+                    {
+                        // Any other code ends the wait: the till is told the payment failed.
+                        txnResult = new TxnResult(paymentData, rspCode);
+                        txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.Tr_OnReceiptItemEvent);
+                        if (null != OnResultEvent) OnResultEvent(SwishTxnTypes.Purchase, txnResult.code, txnResult.Text);
+                    }
                 }
             }
             catch (Exception)
@@ -397,13 +404,18 @@ namespace brileRix.Swish
                         {
                             txnResult = new TxnResult(paymentData, 0, ndList);
                         }
+                        else
+                        {
+                            // Without its payment element the refund is not confirmed, and no
+                            // earlier result may stand in for it: it is reported as failure 24.
+                            txnResult = new TxnResult(paymentData, 24);
+                        }
                     }
                     else
                     {
                         txnResult = new TxnResult(paymentData, rspCode);
                     }
-                    // Runs for every refund reply, whatever its code. It uses txnResult, which is
-                    // whatever the branch above left in it.
+                    // Runs for every refund reply, whatever its code, on the result made above.
                     txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.Tr_OnReceiptItemEvent);
 
                     // Refund outcome code and text are taken from txnResult.
@@ -571,7 +583,7 @@ namespace brileRix.Swish
                     WaitPaymentRequest(doc, ndSwish);
                     break;
                 case SwishActions.RepostWaitPayment:
-                    WaitPaymentRequest(doc, ndSwish, false);
+                    WaitPaymentRequest(doc, ndSwish, true);
                     break;
                 case SwishActions.RefundPayment:
                     RefundPaymentRequest(doc, ndSwish);
