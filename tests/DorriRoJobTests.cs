@@ -95,12 +95,7 @@ public class DorriRoJobTests
             TextBox port = Ui.Find<TextBox>(settings, "m_ListenPort");
             Ui.Run(() => { port.Text = "70000"; start.PerformClick(); });
             Assert.True(Ui.WaitFor(() => messages.Text.Contains("Test failed with: \"Cannot connect to P-KI. Invalid port specified\"") && start.Enabled), Ui.Run(() => messages.Text));
-            var closer = new TcpListener(IPAddress.Loopback, 0);
-            closer.Start();
-            Ui.Run(() => { port.Text = ((IPEndPoint)closer.LocalEndpoint).Port.ToString(); start.PerformClick(); });
-            using (TcpClient peer = closer.AcceptTcpClient())
-                peer.GetStream().Read(new byte[4096], 0, 4096);
-            closer.Stop();
+            ClosedAfterFirstCommand(port, () => start.PerformClick());
             Assert.True(Ui.WaitFor(() => messages.Text.Contains("Test failed with: \"No more replies from P-KI\"") && start.Enabled), Ui.Run(() => messages.Text));
             Ui.Run(() => diagnose.Close());
         }
@@ -188,6 +183,17 @@ public class DorriRoJobTests
         }
     }
 
+    /// <summary>Points the instance at a P-KI that reads the first command, then closes the link, and runs start.</summary>
+    static void ClosedAfterFirstCommand(TextBox port, System.Action start)
+    {
+        var closer = new TcpListener(IPAddress.Loopback, 0);
+        closer.Start();
+        Ui.Run(() => { port.Text = ((IPEndPoint)closer.LocalEndpoint).Port.ToString(); start(); });
+        using (TcpClient peer = closer.AcceptTcpClient())
+            peer.GetStream().Read(new byte[4096], 0, 4096);
+        closer.Stop();
+    }
+
     static Form Maintenance(DorriRoSession session)
     {
         session.Select("12345678");
@@ -209,12 +215,7 @@ public class DorriRoJobTests
 
             // A P-KI that closes the link ends the action as failed.
             TextBox port = Ui.Find<TextBox>(session.Select("12345678"), "m_ListenPort");
-            var closer = new TcpListener(IPAddress.Loopback, 0);
-            closer.Start();
-            Ui.Run(() => { port.Text = ((IPEndPoint)closer.LocalEndpoint).Port.ToString(); Ui.Find<Button>(window, "m_HostLogon").PerformClick(); });
-            using (TcpClient peer = closer.AcceptTcpClient())
-                peer.GetStream().Read(new byte[4096], 0, 4096);
-            closer.Stop();
+            ClosedAfterFirstCommand(port, () => Ui.Find<Button>(window, "m_HostLogon").PerformClick());
             Assert.True(Ui.WaitFor(() => messages.Text.Contains("Action failed\n") && Ui.Find<Button>(window, "m_HostLogon").Enabled), Ui.Run(() => messages.Text));
             Ui.Run(() => port.Text = "5501");
 
