@@ -352,12 +352,12 @@ namespace ZENVORIX
 				txnType = TransactionTypes.ttPURCHASE;
 			else if (type == SwishTxnTypes.Refund)
 				txnType = TransactionTypes.ttREFUND;
-			int Pos2OneCode = code;
+			int resultCode = code;
 			if (code != 0)
-				Pos2OneCode = 4002;
+				resultCode = 4002;
 
-			api?.logMessage("OnTxnResult( " + ToString() + ", " + txnType.ToString() + ", " + Pos2OneCode.ToString() + ", " + text + ", SWISH");
-			OnTxnResult?.Invoke(this, txnType, Pos2OneCode, text, "SWISH");
+			api?.logMessage("OnTxnResult( " + ToString() + ", " + txnType.ToString() + ", " + resultCode.ToString() + ", " + text + ", SWISH");
+			OnTxnResult?.Invoke(this, txnType, resultCode, text, "SWISH");
 		}
 
 		/// <summary>
@@ -369,17 +369,17 @@ namespace ZENVORIX
 			api?.logMessage("Swish_OnReceiptItemEvent(" + ((int) type).ToString() + ", " + ((int) item).ToString() + ", " + text + ", " + value + " )");
 			if (ReceiptItemsMap.ContainsKey(item))
 			{
-				ReceiptItems item2 = ReceiptItemsMap[item];
+				ReceiptItems mappedItem = ReceiptItemsMap[item];
 				string val = value;
-				if (item2 == ReceiptItems.riAmount)
+				if (mappedItem == ReceiptItems.riAmount)
 					val = value.Replace('.', ',');
 
 				ResultDataTypes dataType = ResultDataTypes.rdMERCHANTRECEIPT;
 				if (type == ReceiptTypes.SwishCustomerReceipt)
 					dataType = ResultDataTypes.rdCUSTOMERRECEIPT;
 
-				api?.logMessage("OnResultData.Invoke(" + ToString() + ", " + ((int)dataType).ToString() + ", " + ((int)item2).ToString() + ", " + text + ", " + val + " )");
-				OnResultData?.Invoke(this, dataType, (int)item2, text, val);
+				api?.logMessage("OnResultData.Invoke(" + ToString() + ", " + ((int)dataType).ToString() + ", " + ((int)mappedItem).ToString() + ", " + text + ", " + val + " )");
+				OnResultData?.Invoke(this, dataType, (int)mappedItem, text, val);
 			}
 		}
 

@@ -1,17 +1,12 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Text;
 
 using System.Xml;
-using System.Xml.Xsl;
-using System.Xml.XPath;
 
 using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http;
 
-using Microsoft.Win32;
-using System.Net.Http.Headers;
 using System.Net;
 
 namespace brileRix
@@ -62,8 +57,8 @@ namespace brileRix
             catch (Exception e)
             {
                 // must call in context of UI because we get here from a background thread
-                OnTraceEvent(new TraceEventArgs("PcxImpl_1::MakeRequestAsync"+e.Message));
-                _exceptionMessge = e.Message;
+                OnTraceEvent(new TraceEventArgs("PcxImpl::MakeRequestAsync"+e.Message));
+                _exceptionMessage = e.Message;
                 _synchContext.Post(callBack, null);
             }
         }

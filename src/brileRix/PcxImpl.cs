@@ -49,9 +49,9 @@ namespace brileRix
 
 		public string message { get; }
 
-		public CommandFailedArgs(PCXActions Commands, int code, string msg)
+		public CommandFailedArgs(PCXActions cmd, int code, string msg)
 		{
-            command = Commands;
+            command = cmd;
 			errCode = code;
 			message = msg;
 		}
@@ -248,7 +248,7 @@ namespace brileRix
 			return xmlErrCodeNode;
 		}
 
-		protected String _exceptionMessge;
+		protected String _exceptionMessage;
 
         #endregion
         #region MessageData exchange
@@ -275,7 +275,7 @@ namespace brileRix
 			}
 			catch (Exception e)
 			{
-				OnTraceEvent(new TraceEventArgs("PcxImpl_1::MakeRequest" + e.Message));
+				OnTraceEvent(new TraceEventArgs("PcxImpl::MakeRequest" + e.Message));
 			}
 		}
 
@@ -366,7 +366,7 @@ namespace brileRix
             }
 			catch (Exception e)
 			{
-				_exceptionMessge = e.Message;
+				_exceptionMessage = e.Message;
 				_synchContext.Post(_request_callback, new ResponseCallBack(HttpStatusCode.NoContent, e.Message, null));
 			}
 		}

@@ -98,7 +98,7 @@ namespace brileRix.Swish
             {
                 // Only one request may run at a time. A second call fails with code 12 instead of
                 // queueing.
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, 12, "Swish request in progress, wait."));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, (int)SwishErrCodes.OtherRequestInProgress, "Swish request in progress, wait."));
             }
         }
 
@@ -108,13 +108,13 @@ namespace brileRix.Swish
             OnTraceEvent(new TraceEventArgs(this.GetType().Name + "::SwishStatusResponse()"));
             try
             {
-                ResponseCallBack frm = (ResponseCallBack)obj;
+                ResponseCallBack response = (ResponseCallBack)obj;
 
                 // A null xmlRsp means the transport failed, and its code and message are passed on
                 // as failure 13.
-                if (frm.xmlRsp != null)
+                if (response.xmlRsp != null)
                 {
-                    XmlDocument xmlRsp = frm.xmlRsp;
+                    XmlDocument xmlRsp = response.xmlRsp;
                     OnTraceEvent(new TraceEventArgs(TraceTypes.XMLIn, maskSecurityCode(xmlRsp.OuterXml)));
 
                     XmlNode ndResponse = xmlRsp.SelectSingleNode("brileRixResponse / brileRixServiceList / brileRixService / ServiceData / SwishResponse");
@@ -147,7 +147,7 @@ namespace brileRix.Swish
                 }
                 else
                 {
-                    OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, 13, "Swish unavailable, code:" + frm.code + " msg: " + frm.message));
+                    OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, (int)SwishErrCodes.NoResultAvailable, "Swish unavailable, code:" + response.code + " msg: " + response.message));
                 }
             }
             catch (Exception)
@@ -155,7 +155,7 @@ namespace brileRix.Swish
                 // Any exception clears requestInProgress, so a new command can be sent after the
                 // failure.
                 requestInProgress = false;
-                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, 2, "Swish unavailable. " + Url + " Message: " + _exceptionMessge));
+                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishStatus, (int)SwishErrCodes.ServiceUnavailable, "Swish unavailable. " + Url + " Message: " + _exceptionMessage));
             }
         }
 
@@ -198,12 +198,10 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, 12, "Swish request in progress, wait."));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, (int)SwishErrCodes.OtherRequestInProgress, "Swish request in progress, wait."));
             }
         }
 
-        // A3.4	Refund	
-        // UPDATE1010 [FR 28.2]
         public void RefundPayment(string amount, string transactionid)
         {
             if (requestInProgress == false)
@@ -226,12 +224,10 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRefund, 12, "Swish request in progress, wait."));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRefund, (int)SwishErrCodes.OtherRequestInProgress, "Swish request in progress, wait."));
             }
         }
 
-        // UPDATE 0930
-        // A3.3	Receipt
         public void CustomerReceipt()
         {
             // Receipts are built from the last stored result, whether it came from a purchase or a
@@ -242,11 +238,9 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, 13, "No SwishResult available"));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, (int)SwishErrCodes.NoResultAvailable, "No SwishResult available"));
             }
         }
-        // UPDATE 0930
-        // A3.3	Receipt
         public void MerchantReceipt()
         {
             if (txnResult != null)
@@ -255,13 +249,11 @@ namespace brileRix.Swish
             }
             else
             {
-                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, 13, "No SwishResult available"));
+                base.OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, (int)SwishErrCodes.NoResultAvailable, "No SwishResult available"));
             }
         }
 
 
-        // UPDATE 0854
-        // A2.8 & A2.9 WaitPayment timeout
         private void RepostWaitPaymentData()
         {
             // A repost goes out only while keepWaiting is still set.
@@ -298,9 +290,9 @@ namespace brileRix.Swish
             OnTraceEvent(new TraceEventArgs(this.GetType().Name + "::SwishWaitForPaymentResponse()"));
             try
             {
-                ResponseCallBack frm = (ResponseCallBack)obj;
+                ResponseCallBack response = (ResponseCallBack)obj;
 
-                XmlDocument xmlRsp = frm.xmlRsp;
+                XmlDocument xmlRsp = response.xmlRsp;
 
                 string xmlData = xmlRsp.OuterXml;
                 // Customer mobile and name are masked before the reply goes to the trace. The
@@ -328,8 +320,6 @@ namespace brileRix.Swish
 
                     if (rspCode == 0)
                     {
-                        // UPDATE 0900
-                        // UPDATE 0705
                         XmlNode ndList = ndResponse.SelectSingleNode(" SwishPaymentList / SwishPayment");
                         // Code 0 without a SwishPayment element raises no event and sends no
                         // repost, so the till hears nothing further for this wait.
@@ -341,7 +331,7 @@ namespace brileRix.Swish
                             txnResult = new TxnResult(paymentData, 0, ndList);
                             // The receipt handler is attached to each new TxnResult, so receipt
                             // lines from the latest result reach OnReceiptItemEvent.
-                            txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.Tr_OnReceiptItemEvent);
+                            txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.TxnResult_OnReceiptItemEvent);
                             XmlDocument doc = BuildRequestMessage(swishApp);
                             BuildSwishRequest(doc, SwishActions.ConfirmedPayment);
                             MakeRequest(doc, new SendOrPostCallback(SwishConfirmedResponse));
@@ -359,7 +349,7 @@ namespace brileRix.Swish
                     {
                         // Any other code ends the wait: the till is told the payment failed.
                         txnResult = new TxnResult(paymentData, rspCode);
-                        txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.Tr_OnReceiptItemEvent);
+                        txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.TxnResult_OnReceiptItemEvent);
                         if (null != OnResultEvent) OnResultEvent(SwishTxnTypes.Purchase, txnResult.code, txnResult.Text);
                     }
                 }
@@ -367,7 +357,7 @@ namespace brileRix.Swish
             catch (Exception)
             {
                 requestInProgress = false;
-                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, 24, Url + " Message: " + _exceptionMessge));
+                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishWaitPayment, (int)SwishErrCodes.ResponseNotAsExpected, Url + " Message: " + _exceptionMessage));
             }
         }
 
@@ -377,9 +367,9 @@ namespace brileRix.Swish
             OnTraceEvent(new TraceEventArgs(this.GetType().Name + "::SwishRefundResponse()"));
             try
             {
-                ResponseCallBack frm = (ResponseCallBack)obj;
+                ResponseCallBack response = (ResponseCallBack)obj;
 
-                XmlDocument xmlRsp = frm.xmlRsp;
+                XmlDocument xmlRsp = response.xmlRsp;
 
                 OnTraceEvent(new TraceEventArgs(TraceTypes.XMLIn, xmlRsp.OuterXml));
 
@@ -408,7 +398,7 @@ namespace brileRix.Swish
                         {
                             // Without its payment element the refund is not confirmed, and no
                             // earlier result may stand in for it: it is reported as failure 24.
-                            txnResult = new TxnResult(paymentData, 24);
+                            txnResult = new TxnResult(paymentData, (int)SwishErrCodes.ResponseNotAsExpected);
                         }
                     }
                     else
@@ -416,7 +406,7 @@ namespace brileRix.Swish
                         txnResult = new TxnResult(paymentData, rspCode);
                     }
                     // Runs for every refund reply, whatever its code, on the result made above.
-                    txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.Tr_OnReceiptItemEvent);
+                    txnResult.OnReceiptItemEvent += new TxnResult.ReceiptItem(this.TxnResult_OnReceiptItemEvent);
 
                     // Refund outcome code and text are taken from txnResult.
                     if (null != OnResultEvent) OnResultEvent(SwishTxnTypes.Refund, txnResult.code, txnResult.Text);
@@ -425,7 +415,7 @@ namespace brileRix.Swish
             catch (Exception)
             {
                 requestInProgress = false;
-                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRefund, 24, Url + " Message: " + _exceptionMessge));
+                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishRefund, (int)SwishErrCodes.ResponseNotAsExpected, Url + " Message: " + _exceptionMessage));
             }
         }
 
@@ -434,29 +424,29 @@ namespace brileRix.Swish
             OnTraceEvent(new TraceEventArgs(this.GetType().Name + "::SwishConfirmedResponse()"));
             try
             {
-                ResponseCallBack frm = (ResponseCallBack)obj;
-                if (frm.xmlRsp != null)
+                ResponseCallBack response = (ResponseCallBack)obj;
+                if (response.xmlRsp != null)
                 {
-                    XmlDocument xmlRsp = frm.xmlRsp;
+                    XmlDocument xmlRsp = response.xmlRsp;
                     OnTraceEvent(new TraceEventArgs(TraceTypes.XMLIn, xmlRsp.OuterXml));
                 }
 
                 else
                 {
-                    OnTraceEvent(new TraceEventArgs("Confirm response: " + frm.code + " " + frm.message));
+                    OnTraceEvent(new TraceEventArgs("Confirm response: " + response.code + " " + response.message));
                 }
             }
             catch (Exception)
             {
                 requestInProgress = false;
-                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishListConfirmed, 24, Url + " Message: " + _exceptionMessge));
+                OnCommandFailedEvent(new CommandFailedArgs(PCXActions.SwishListConfirmed, (int)SwishErrCodes.ResponseNotAsExpected, Url + " Message: " + _exceptionMessage));
             }
         }
 
         /// <summary>
         /// Passes receipt lines from TxnResult on to the till's subscribers.
         /// </summary>
-        private void Tr_OnReceiptItemEvent(ReceiptTypes type, ReceiptItems item, string text, string value)
+        private void TxnResult_OnReceiptItemEvent(ReceiptTypes type, ReceiptItems item, string text, string value)
         {
             if (null != OnReceiptItemEvent)
             {
@@ -557,7 +547,6 @@ namespace brileRix.Swish
             // not appear in the XMLOut trace.
             OnTraceEvent(new TraceEventArgs(TraceTypes.XMLOut, maskSecurityCode(doc.OuterXml)));
 
-            // UPDATE 0853
             AppendServiceData(doc, ndSwish);
 
             return doc.DocumentElement;
@@ -629,8 +618,7 @@ namespace brileRix.Swish
 
             ndMsg = doc.CreateElement("SwishDate");
 
-            // UPDATE 0858
-            // A2.3 For reposts we must use the same date 
+            // For reposts we must use the same date
             // since we use SwishOrgNr + SwishDate + SweshNumber as identity identifier  
             // in the Host ( req.SwishOrgNr + req.SwishDate + req.SwishNumber)  
             if (repost == true)

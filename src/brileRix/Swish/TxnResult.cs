@@ -75,24 +75,24 @@ namespace brileRix.Swish
 			string custData = "";
 			if (elementName == "SwishCustomerMobile")
 			{
-				XmlNode isCustMob = swishResult.SelectSingleNode(elementName);
-				if (isCustMob != null)
+				XmlNode mobileNode = swishResult.SelectSingleNode(elementName);
+				if (mobileNode != null)
 				{
-					custData = isCustMob.InnerText;
+					custData = mobileNode.InnerText;
 					// Throws if the number has fewer than 4 characters or more than 24. For
 					// "0701234567", len is 6 and the result is "******4567". Replace swaps every
 					// occurrence of that prefix.
 					int len = custData.Length - 4;
-					string t1 = asterisks.Substring(0, len);
-					custData = custData.Replace(custData.Substring(0, len), t1);
+					string mask = asterisks.Substring(0, len);
+					custData = custData.Replace(custData.Substring(0, len), mask);
 				}
 			}
 			else if (elementName == "SwishCustomerName")
 			{
-				XmlNode isCust = swishResult.SelectSingleNode(elementName);
-				if (isCust != null)
+				XmlNode nameNode = swishResult.SelectSingleNode(elementName);
+				if (nameNode != null)
 				{
-					custData = isCust.InnerText;
+					custData = nameNode.InnerText;
 					int len = custData.Length;
 					// Keeps two letters of the first and last word, for example "Anna Berg"
 					// becomes "An** Be**". Middle words are masked as well. A one-word name or a
