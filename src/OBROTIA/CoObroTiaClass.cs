@@ -171,27 +171,11 @@ namespace OBROTIA
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
             // Interface ID of the event source whose connection point receives the sinks. It has
             // to match what the COM object advertises, otherwise FindConnectionPoint fails.
-            System.Guid g = new System.Guid(new byte[] {
-                    251,
-                    247,
-                    29,
-                    244,
-                    20,
-                    80,
-                    89,
-                    72,
-                    180,
-                    221,
-                    133,
-                    74,
-                    157,
-                    33,
-                    67,
-                    204});
+            System.Guid g = typeof(ICoObroTiaEvents).GUID;
             // A failing HRESULT here surfaces as an exception before any field is assigned.
             // m_ConnectionPoint then stays null, and the next add calls Init again.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            this.m_ConnectionPoint = pCP;
             // Created only together with the connection point, so the list is non-null exactly
             // while m_ConnectionPoint is non-null.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -216,12 +200,12 @@ namespace OBROTIA
                 // Each handler gets its own sink helper and its own Advise call. Two handlers on
                 // one event therefore hold two connections with two cookies. The cookie is kept on
                 // the helper because Unadvise needs exactly that value.
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_terminalDspEventDelegate = Handler;
                 // The helper joins the list only after Advise succeeded, so a failing Advise
                 // leaves no entry behind.
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -279,10 +263,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_infoEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -334,10 +318,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_exceptionEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -389,10 +373,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_txnResultEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -445,10 +429,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_referralEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -499,10 +483,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_lppCmdFailedEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -554,10 +538,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_cardDataEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -608,10 +592,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_resultDataEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -663,10 +647,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_terminatedEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -717,10 +701,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_statusChangeEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         
@@ -771,10 +755,10 @@ namespace OBROTIA
                 }
                 ICoObroTiaEvents_SinkHelper SinkHelper = new ICoObroTiaEvents_SinkHelper();
                 int cookie = 0;
-                this.m_ConnectionPoint.Advise(((object)(SinkHelper)), out cookie);
+                this.m_ConnectionPoint.Advise(SinkHelper, out cookie);
                 SinkHelper.m_dwCookie = cookie;
                 SinkHelper.m_paymentCodeEventDelegate = Handler;
-                this.m_aEventSinkHelpers.Add(((object)(SinkHelper)));
+                this.m_aEventSinkHelpers.Add(SinkHelper);
             }
         }
         

@@ -1,4 +1,3 @@
-using OBROTIA;
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -22,12 +21,11 @@ namespace OBROTIA
 			IConnectionPoint cp = null;
 			// Init runs on the first add and again after the last removal released the connection
 			// point, so each acquisition starts with a fresh, empty list.
-			Guid guid = new Guid(
-				0xe95880aa, 0xab75, 0x419b, 0x82, 0x33, 0xbc, 0x1c, 0xf5, 0xf7, 0x2f, 0xcb);
+			Guid guid = typeof(ICoObroTiaX2Events).GUID;
 			// FindConnectionPoint looks the connection point up by this interface identifier. It
 			// has to name the interface the sink helper implements, or Advise rejects the sink.
 			m_ConnectionPointContainer.FindConnectionPoint(ref guid, out cp);
-			m_ConnectionPoint = (IConnectionPoint) cp;
+			m_ConnectionPoint = cp;
 			//list of event sink helpers
 			m_aEventSinkHelpers = new ArrayList();
 		}
