@@ -22,7 +22,7 @@ namespace DorriRo
         /// </summary>
         private const int m_StartOfSSLCertInstall = 30000;
         private const int m_SSLCertFailedToInstall = 30001;
-        private const int m_SSLCertSucessfullyInstalled = 30002;
+        private const int m_SSLCertSuccessfullyInstalled = 30002;
 
         public DiagnoseWindow(Instance instance, string saciHost)
         {
@@ -66,7 +66,7 @@ namespace DorriRo
             WorkerArgument arg = e.Argument as WorkerArgument;
 
             Instance instance = arg.Instance;
-            int i = 0;
+            int port = 0;
             WorkerResult result = new WorkerResult();
 
             WorkerProgress progress = new WorkerProgress() { ConnectionStep = Action.ConnectToSaci, ProgressType = ProgressType.InProgress, Message = "Initiating connection to P-KI" };
@@ -74,7 +74,7 @@ namespace DorriRo
 
             // A port that does not parse, or lies outside the port range, ends the test before any
             // socket is opened. The error goes back in e.Result.
-            if (!Int32.TryParse(instance.Saci.ListeningPort, out i) || i < System.Net.IPEndPoint.MinPort || i > System.Net.IPEndPoint.MaxPort)
+            if (!Int32.TryParse(instance.Saci.ListeningPort, out port) || port < System.Net.IPEndPoint.MinPort || port > System.Net.IPEndPoint.MaxPort)
             {
                 result.Error = "Cannot connect to P-KI. Invalid port specified";
                 e.Result = result;
@@ -84,7 +84,7 @@ namespace DorriRo
 
             try
             {
-                tcpClient = new TcpClient(arg.SaciHost, i);
+                tcpClient = new TcpClient(arg.SaciHost, port);
             }
             catch (SocketException exc)
             { 
@@ -245,7 +245,7 @@ namespace DorriRo
                             WorkerProgress progress = new WorkerProgress() { ConnectionStep = Action.InstallSslCert, ProgressType = ProgressType.Failed, Message = "Terminal says: Failed to install SSL certificates" };
                             worker.ReportProgress(1, progress);
                         }
-                        else if (displayMessageId == m_SSLCertSucessfullyInstalled)
+                        else if (displayMessageId == m_SSLCertSuccessfullyInstalled)
                         {
                             WorkerProgress progress = new WorkerProgress() { ConnectionStep = Action.InstallSslCert, ProgressType = ProgressType.SuccessfullyPerformed, Message = "Terminal says: SSL certificates sucessfully installed" };
                             worker.ReportProgress(1, progress);

@@ -559,7 +559,7 @@ namespace DorriRo
         public void HandleLateResponse(RequestResponseResult message)
         {
             //We need to call "Invoke" to execute this code on the right thread
-            this.Invoke(new LateMessateMessageDelegate(ProcessLateResponse), new object[] { message });
+            this.Invoke(new LateResponseDelegate(ProcessLateResponse), new object[] { message });
         }
 
         //Executed on the GUI tread
@@ -1094,7 +1094,7 @@ namespace DorriRo
         //Delegate only used for invoking. When the response is served on a different thread
         //we need to invoke this code on the main gui thread
         private delegate void ServiceGUIDelegate(RequestResponseResult message);
-        private delegate void LateMessateMessageDelegate(RequestResponseResult message);
+        private delegate void LateResponseDelegate(RequestResponseResult message);
         private delegate void ErrorMessageDelegate(string message);
         private delegate void RemoteHostClosedConnectionDelegate();
     }

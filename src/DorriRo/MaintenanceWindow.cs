@@ -49,7 +49,7 @@ namespace DorriRo
         /// </summary>
         private string sTotalAmount = "";
         private string sTransactionCounter = "";
-        private string SendSFDailyPassword = "";
+        private string m_SendSfDailyPassword = "";
 
         // variables that can be used when doing abort/force close.
         private TcpClient client;
@@ -662,7 +662,7 @@ namespace DorriRo
 
             // The counter and amount come from the last SFInfo message. The password is the one
             // entered when sending was started.
-            DailyPasswordResult result = passwordDialog.ShowYesNoWithPasswordDialog(this, SendSFDailyPassword, sTransactionCounter, sTotalAmount);
+            DailyPasswordResult result = passwordDialog.ShowYesNoWithPasswordDialog(this, m_SendSfDailyPassword, sTransactionCounter, sTotalAmount);
 
             XElement completedResponse = null;
 
@@ -1467,7 +1467,7 @@ namespace DorriRo
                 argument.SfFileName = "S.Log";
                 argument.DailyPassword = dialog.GetPassword();
                 // Kept for the confirmation dialog shown after the transfer.
-                SendSFDailyPassword = argument.DailyPassword;
+                m_SendSfDailyPassword = argument.DailyPassword;
                 m_Worker.RunWorkerAsync(argument);
                 DisableAllActions();
             }

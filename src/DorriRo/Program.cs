@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace DorriRo
 {
-    static class main
+    static class Program
     {
         /// <summary>
         /// The main entry point for the application.

@@ -130,15 +130,15 @@ namespace DorriRo
 				m_LogViews.Add( filename, new LogViewWindow( filename ) );
 				m_LogViews[ filename ].Show();
 			}
-            var dites = m_LogViews[ filename ];
+            var logView = m_LogViews[ filename ];
 			// A chunk may carry no FileData; the end-of-file check still runs.
 			if( XElementHelper.Exist( element, new List<string> { "TextFile", "FileData" } ) )
 			{
 				foreach( XElement line in ( element.Element( "TextFile" ).Element( "FileData" ).Elements( "Line" ) ) )
 				{
-					dites.AppendLine( line.Value );
+					logView.AppendLine( line.Value );
 				}
-				dites.UpdateView();
+				logView.UpdateView();
 
 			}
 
@@ -147,7 +147,7 @@ namespace DorriRo
 			if( eof == "true" )
 			{
 				m_CurrentStatus.AppendText( filename + " is retrieved in full\n" );
-				dites.SetEof();
+				logView.SetEof();
 			}
         }
     }
