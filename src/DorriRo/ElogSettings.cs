@@ -97,7 +97,7 @@ namespace DorriRo
       // Exactly eight hex digits. For example, "0000ffff" is valid, while "FFFF" and "0x0000FFFF"
       // are not.
       Regex regEx = new Regex("^[0-9A-Fa-f]{8}$");
-      UpdateColors(regEx, (Control)m_TraceMask);
+      UpdateColors(regEx, m_TraceMask);
     }
 
     void m_TraceLevel_SelectedIndexChanged(object sender, EventArgs e)
@@ -105,7 +105,7 @@ namespace DorriRo
       // Also attached to TextUpdate, so typed text is checked as well. It is valid only if it
       // equals a listed item exactly, so "h" is invalid.
       bool valid = m_TraceLevel.Items.Contains(m_TraceLevel.Text);
-      UpdateColors(valid, (Control)m_TraceLevel);
+      UpdateColors(valid, m_TraceLevel);
     }
 
     void LoggingRadio_CheckedChanged(object sender, EventArgs e)

@@ -612,7 +612,7 @@ namespace DorriRo
                 // that sends a follow-up, such as Connect sending GetConfig, arm a fresh request
                 // and timer. An unknown function name throws and ends in the catch below, like any
                 // exception from a handler.
-                switch (message.Function.Value.ToString())
+                switch (message.Function.Value)
                 {
                     case "Connect":
                         ProcessConnectResult(message.Result.Value);
@@ -636,7 +636,7 @@ namespace DorriRo
                         ProcessFetchFilesResult(message);
                         break;
                     default:
-                        throw new Exception("Unknown ClientRequestResponse function " + message.Function.Value.ToString());
+                        throw new Exception("Unknown ClientRequestResponse function " + message.Function.Value);
                 }
             }
             catch (Exception e)
