@@ -45,9 +45,11 @@ public class DorriRoRulesTests : IDataReceiver
         // Connects, sends GetConfig and reads its message id.
         Func<TcpClient> link = () =>
         {
+            // Counted before connecting: the connect may be reported before the accept returns.
+            int before = received.Count;
             com.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
             TcpClient server = listener.AcceptTcpClient();
-            Assert.True(Received(received.Count + 1));
+            Assert.True(Received(before + 1));
             Assert.True(com.SendGetConfigCommand());
             stream = server.GetStream();
             var reader = new StreamReader(stream, Encoding.ASCII);
