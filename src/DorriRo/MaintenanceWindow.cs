@@ -68,13 +68,13 @@ namespace DorriRo
         /// </summary>
         /// <param name="owner"></param>
         /// <param name="instance"></param>
-        /// <param name="p"></param>
+        /// <param name="ipToEcr"></param>
         /// <param name="simonCom"></param>
-        public MaintenanceWindow(Form owner, Instance instance, string p, SimonCom simonCom)
+        public MaintenanceWindow(Form owner, Instance instance, string ipToEcr, SimonCom simonCom)
         {
             InitializeComponent();
             m_Instance = instance;
-            m_IpToEcr = p;
+            m_IpToEcr = ipToEcr;
             Text = "Maintenace of " + instance.Tsp.TspId;
             m_SimonCom = simonCom;
             Owner = owner;
@@ -212,7 +212,7 @@ namespace DorriRo
                         {
                             // Abort and OK end the session, and their text becomes the result. Any
                             // other element is the next command for the terminal.
-                            if (reply.Name == (XName)"Abort" || reply.Name == (XName)"OK")
+                            if (reply.Name == "Abort" || reply.Name == "OK")
                             {
                                 WorkerResult workerResult = new WorkerResult { Name = reply.Name.ToString(), Error = reply.Value };
                                 e.Result = workerResult;
@@ -486,22 +486,22 @@ namespace DorriRo
                     foreach(var r in reply) 
                     {
                         // If logon is correctly performed, check what action has to be performed
-                        if (r.Name == (XName)"LogOn") 
+                        if (r.Name == "LogOn") 
                         {   // This is a reply on LogOn
                             bConnect = false;       // indicate that this is not our first command any longer
                             return ProcessLogOnReply(worker, commandOk, argument);
                         }
                         // HostLogon and EmptySF replies count only in their own modes, while
                         // NewParameters counts in every mode.
-                        if (r.Name == (XName)"HostLogon" && argument.Type == MaintenanceType.HostLogon)
+                        if (r.Name == "HostLogon" && argument.Type == MaintenanceType.HostLogon)
                         {
                             return ProcessHostLogonReply(worker, commandOk);
                         }
-                        if(r.Name == (XName)"NewParameters") 
+                        if(r.Name == "NewParameters") 
                         {
                             return ProcessNewParametersReply(worker, commandOk);
                         }
-                        if(r.Name == (XName)"EmptySF" && argument.Type == MaintenanceType.GetAndEmptySF) 
+                        if(r.Name == "EmptySF" && argument.Type == MaintenanceType.GetAndEmptySF) 
                         {
                             return ProcessEmptySfReply(worker, commandOk);
                         }
@@ -510,7 +510,7 @@ namespace DorriRo
                             // In SendSF mode after logon, the first child that is not LogOn or
                             // NewParameters, Result included, ends the session through
                             // ProcessSendSfReply.
-                            if (r.Name == (XName)"SendSF")
+                            if (r.Name == "SendSF")
                             {
                                 return ProcessSendSfReply(worker, commandOk);
                             }
@@ -521,7 +521,7 @@ namespace DorriRo
                         }
                         else
                         {    // send log off, we are not interested in reading the reply
-                            if (r.Name == (XName)"LogOff")
+                            if (r.Name == "LogOff")
                             {
                                 // This Abort has an empty value, which RunWorkerCompleted reports
                                 // as "Action successfully completed.".
