@@ -44,7 +44,7 @@ namespace DorriRo
         public string m_LogRecord = "";
         public AuditLogParts m_AuditLogParts = new AuditLogParts();
 
-        public LogItem(string p, bool isAuditLog)
+        public LogItem(string line, bool isAuditLog)
         {
             m_IsAuditLog = isAuditLog;
             if (isAuditLog)
@@ -53,7 +53,7 @@ namespace DorriRo
                 // the sixth prefixed "File=". Anything after the file name's letters, digits,
                 // underscores and whitespace is ignored.
                 Regex ex = new Regex(@"^([A-Z]{3});([A-Za-z]+);([0-9]+);([A-Z]+);([A-Za-z]+);File=([A-Za-z0-9_\s]+)");
-                Match mx = ex.Match(p);
+                Match mx = ex.Match(line);
 
                 // On a non-matching line every part stays null, so GetColor returns red and
                 // GetStringForFile writes ";;;;;File=".
@@ -69,7 +69,7 @@ namespace DorriRo
             }
             else
             {
-                m_LogRecord = p;
+                m_LogRecord = line;
             }
         }
 
